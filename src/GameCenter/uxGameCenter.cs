@@ -99,7 +99,7 @@ namespace uxLib.GameCenter
 
 		/// <summary>
 		/// When settings are missing or disabled this returns before StartSdkImpl, so IsStarted
-		/// presumably stays false and later calls throw.
+		/// stays false and later calls throw.
 		/// </summary>
 		public uxGameCenter StartSdk()
 		{			
@@ -112,6 +112,7 @@ namespace uxLib.GameCenter
 				return this;
 			}
 			StartSdkImpl ();
+			_started = true;
 			return this;
 		}
 

@@ -197,11 +197,8 @@ namespace uxLib.InAppPurchases
 
 		private void OnStarted(string msg)
 		{
-			int code = -1;
-			// An unparseable message leaves code at 0, since TryParse resets its out value, which
-			// counts as IAP_OK.
-			int.TryParse (msg, out code);
-			_canMakePayment = (code == IAP_OK);
+			int code;
+			_canMakePayment = int.TryParse (msg, out code) && code == IAP_OK;
 		}
 
 		/// <summary>

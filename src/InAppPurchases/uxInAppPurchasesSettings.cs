@@ -1,6 +1,5 @@
 using UnityEngine;
 using uxLib;
-using uxLib.Serialization;
 using uxLib.Assemblies;
 
 namespace uxLib.InAppPurchases

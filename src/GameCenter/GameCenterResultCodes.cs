@@ -1,0 +1,13 @@
+namespace uxLib.GameCenter
+{
+	public enum GameCenterResultCodes
+	{
+		Ok,
+		Failed,
+		Busy,
+		NotSupported,
+		InvalidStateException,
+		NotAuthenticatedException,
+		UnknownException
+	}
+}

@@ -1,0 +1,9 @@
+namespace uxLib.InAppPurchases
+{
+	public enum uxIapProductType
+	{
+		Undefined,
+		Consumable,
+		NotConsumable
+	}
+}
