@@ -22,11 +22,11 @@ namespace UnityEngine
 	{
 		private static List<GameObject> _all = new List<GameObject> ();
 		private List<MonoBehaviour> _components = new List<MonoBehaviour> ();
-		public readonly string name;
+		private readonly string _name;
 
 		public GameObject(string name)
 		{
-			this.name = name;
+			_name = name;
 			_all.Add (this);
 		}
 
@@ -43,7 +43,7 @@ namespace UnityEngine
 		/// </summary>
 		internal static void SendMessage(string objectName, string methodName, string message)
 		{
-			GameObject target = _all.Find (delegate (GameObject go) { return go.name == objectName; });
+			GameObject target = _all.Find (delegate (GameObject go) { return go._name == objectName; });
 			if (target == null)
 				return;
 			foreach (MonoBehaviour component in target._components)
