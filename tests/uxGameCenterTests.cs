@@ -20,11 +20,16 @@ namespace uxLib.Tests
 			get { return com.uxlib.gamecenter.uxGameCenter.getInstance (); }
 		}
 
-		private static uxGameCenter Start()
+		private static uxGameCenter StartSdk()
 		{
 			uxAssembly.Instance.GameCenter = new uxGameCenterSettings ();
 			uxAssembly.Instance.GameCenter.Enabled = true;
-			uxGameCenter.Instance.StartSdk ();
+			return uxGameCenter.Instance.StartSdk ();
+		}
+
+		private static uxGameCenter Start()
+		{
+			StartSdk ();
 			Frame.Run ();
 			return uxGameCenter.Instance;
 		}
@@ -32,13 +37,11 @@ namespace uxLib.Tests
 		[Fact]
 		public void StartSdk_StartsThenIsReadyAfterAFrame()
 		{
-			uxAssembly.Instance.GameCenter = new uxGameCenterSettings ();
-			uxAssembly.Instance.GameCenter.Enabled = true;
-			uxGameCenter.Instance.StartSdk ();
-			Assert.True (uxGameCenter.Instance.IsStarted);
+			uxGameCenter gameCenter = StartSdk ();
+			Assert.True (gameCenter.IsStarted);
 			Frame.Run ();
-			Assert.True (uxGameCenter.Instance.IsReady);
-			Assert.Equal ("Player", uxGameCenter.Instance.PlayerNickname);
+			Assert.True (gameCenter.IsReady);
+			Assert.Equal ("Player", gameCenter.PlayerNickname);
 		}
 
 		[Fact]
