@@ -75,11 +75,9 @@ namespace uxLib.GameCenter
 			return this;
 		}
 
-		/// <summary>
-		/// Unlike the other members, this has no CheckStarted guard.
-		/// </summary>
 		public uxGameCenter SubmitLeaderboards(GameCenterEventHandler callback)
 		{
+			CheckStarted (true);
 			List<uxLeaderboard> list = new List<uxLeaderboard> (Leaderboards.Count);
 			foreach(uxLeaderboard item in Leaderboards)
 			{
