@@ -322,7 +322,6 @@ namespace uxLib.GameCenter
 		{
 			req = null;
 			json = null;
-			req = null;
 			if (string.IsNullOrEmpty (msg))
 				return false;
 			json = JsonNode.ParseJsonString (msg);

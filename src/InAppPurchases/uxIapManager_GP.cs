@@ -115,7 +115,6 @@ namespace uxLib.InAppPurchases
 		{
 			req = null;
 			json = null;
-			req = null;
 			if (string.IsNullOrEmpty (msg))
 				return false;
 			json = JsonNode.ParseJsonString (msg);
