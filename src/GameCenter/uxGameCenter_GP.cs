@@ -43,9 +43,9 @@ namespace uxLib.GameCenter
 
 		protected override void CreateNativeInstance()
 		{
-			using (AndroidJavaClass unityViewClass = new AndroidJavaClass("com.uxlib.gamecenter.uxGameCenter"))
+			using (AndroidJavaClass nativeClass = new AndroidJavaClass("com.uxlib.gamecenter.uxGameCenter"))
 			{
-				_bridge.Ptr = unityViewClass.CallStatic<AndroidJavaObject>("getInstance");
+				_bridge.Ptr = nativeClass.CallStatic<AndroidJavaObject>("getInstance");
 			}
 		}
 

@@ -55,11 +55,11 @@ namespace uxLib.InAppPurchases
 
 		protected override void CreateNativeInstance()
 		{
-			using (AndroidJavaClass unityViewClass = new AndroidJavaClass("com.uxlib.iap.googleplay.IapHelper"))
+			using (AndroidJavaClass nativeClass = new AndroidJavaClass("com.uxlib.iap.googleplay.IapHelper"))
 			{
 				// The native helper is a Java singleton, so every bridge instance shares one
 				// native object.
-				_bridge.Ptr = unityViewClass.CallStatic<AndroidJavaObject>("getInstance");
+				_bridge.Ptr = nativeClass.CallStatic<AndroidJavaObject>("getInstance");
 			}
 		}
 
