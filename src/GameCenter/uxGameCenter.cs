@@ -26,11 +26,11 @@ namespace uxLib.GameCenter
 		#region Native instance cycle
 
 		/// <summary>
-		/// Throws unless the started state equals b.
+		/// Throws unless IsStarted equals started.
 		/// </summary>
-		private void CheckStarted(bool b)
+		private void CheckStarted(bool started)
 		{
-			if (b != IsStarted)
+			if (started != IsStarted)
 				throw new System.InvalidOperationException (IsStarted ?
 					"Method cannot be called after uxGameCenter is started" :
 					"Method cannot be called before uxGameCenter is started");
