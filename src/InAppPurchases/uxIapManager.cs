@@ -74,7 +74,7 @@ namespace uxLib.InAppPurchases
 		public static uxIapManager Instance {
 			get 
 			{
-				// Always resolves to the Google Play implementation under the bridge name below.
+				// Always resolves to the Google Play implementation under the bridge name above.
 				return uxUnityBridgeBehaviourSingleton<uxIapManager>.GetInstance<uxIapManager_GP>(bridgeName);
 			}
 		}
